@@ -1,0 +1,110 @@
+using System;
+using System.Runtime.InteropServices;
+using Microsoft.VisualC;
+
+namespace ServerConfig
+{
+    /// <summary>
+    /// Wraps a native 32-byte file header and a 52-byte config body; getters read fields at fixed
+    /// byte offsets, so offsets must match the native layout.
+    /// </summary>
+    public class BindFileManage : IDisposable
+    {
+        private unsafe _UPDATEFILEHEAD* head;
+        private unsafe _UPDATECONFIG* body;
+
+        private unsafe void Clear()
+        {
+            // Sizes here must equal the struct sizes; a larger value overruns the buffers.
+            Module1.memset(head, 0, 32);
+            Module1.memset(body, 0, 52);
+        }
+
+        private unsafe void ReleaseBuffers()
+        {
+            Module1.delete(head);
+            Module1.delete(body);
+        }
+
+        public unsafe int LoadFromFile(string fileName)
+        {
+            int result;
+            IntPtr ptr = Marshal.StringToHGlobalAnsi(fileName);
+            sbyte* pointer2 = (sbyte*) ptr.ToPointer();
+            // The ANSI copy of the path is freed right after the call, so the native side must not
+            // keep the pointer.
+            int num = Module1.LoadBindFile(pointer2, this.head, this.body);
+            IntPtr ptr2 = new IntPtr(pointer2);
+            Marshal.FreeHGlobal(ptr2);
+            // On any non-zero result both buffers are zeroed, so getters then return zeros and
+            // empty strings instead of partial data.
+            if (num != 0)
+            {
+                this.Clear();
+            }
+            result = num;
+            return result;
+        }
+
+        public unsafe int GetProductID()
+        {
+            // Offset 5 is unaligned; the int is read from head bytes 5 to 8.
+            return *((int*) (((nint) this.head) + 5));
+        }
+
+        public unsafe int GetMaxVersion()
+        {
+            // Bytes 9 and 10, widened to int; the minimum version follows at 11.
+            return *((ushort*) (((nint) this.head) + 9));
+        }
+
+        public unsafe int GetMinVersion()
+        {
+            return *((ushort*) (((nint) this.head) + 11));
+        }
+
+        public unsafe string GetSerialNumber()
+        {
+            // Reads an ANSI string from body offset 4 up to its first zero byte.
+            return Marshal.PtrToStringAnsi((IntPtr) (((nint) this.body) + 4));
+        }
+
+        public unsafe string GetAllocateNumber()
+        {
+            // Offset 0x1b is 27; the string runs until a zero byte inside the body.
+            return Marshal.PtrToStringAnsi((IntPtr) (((nint) this.body) + 0x1b));
+        }
+
+        public unsafe int GetLicense()
+        {
+            return *((int*) (((nint) this.body) + 40));
+        }
+
+        public unsafe int GetModules()
+        {
+            return *((int*) (((nint) this.body) + 0x2c));
+        }
+
+        public unsafe int GetListCode()
+        {
+            return *((int*) (((nint) this.body) + 0x30));
+        }
+
+        /// <summary>
+        /// Buffers are released only on explicit disposal; no finalizer frees them.
+        /// </summary>
+        protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
+        {
+            if (disposing)
+            {
+                this.ReleaseBuffers();
+            }
+        }
+
+        public void Dispose()
+        {
+            this.Dispose(true);
+            GC.SuppressFinalize(this);
+        }
+    }
+}
