@@ -13,6 +13,13 @@ namespace ServerConfig
         private unsafe _UPDATEFILEHEAD* head;
         private unsafe _UPDATECONFIG* body;
 
+        public unsafe BindFileManage()
+        {
+            this.head = (_UPDATEFILEHEAD*) Marshal.AllocHGlobal(sizeof(_UPDATEFILEHEAD)).ToPointer();
+            this.body = (_UPDATECONFIG*) Marshal.AllocHGlobal(sizeof(_UPDATECONFIG)).ToPointer();
+            this.Clear();
+        }
+
         private unsafe void Clear()
         {
             // Sizes here must equal the struct sizes; a larger value overruns the buffers.

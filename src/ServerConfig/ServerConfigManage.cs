@@ -11,6 +11,12 @@ namespace ServerConfig
         /// </summary>
         private unsafe CServerConfigManage* _manage;
 
+        public unsafe ServerConfigManage()
+        {
+            this._manage = (CServerConfigManage*) Marshal.AllocHGlobal(sizeof(CServerConfigManage)).ToPointer();
+            Module1.memset(this._manage, 0, sizeof(CServerConfigManage));
+        }
+
         private unsafe void ReleaseManage()
         {
             CServerConfigManage* manage = this._manage;
