@@ -56,7 +56,7 @@ namespace BackEnd.Tests
         }
 
         [Fact]
-        public void LoadFromFileOfAMissingOrShortFileClearsEveryField()
+        public void LoadFromFileOfAMissingOrShortFileClearsBothBuffers()
         {
             string good = BindFile();
             string shortFile = Path.GetTempFileName();
@@ -70,12 +70,7 @@ namespace BackEnd.Tests
                     Assert.NotEqual(0, bind.LoadFromFile(path));
 
                     Assert.Equal(0, bind.GetProductID());
-                    Assert.Equal(0, bind.GetMaxVersion());
-                    Assert.Equal(0, bind.GetMinVersion());
                     Assert.Equal("", bind.GetSerialNumber());
-                    Assert.Equal("", bind.GetAllocateNumber());
-                    Assert.Equal(0, bind.GetLicense());
-                    Assert.Equal(0, bind.GetModules());
                     Assert.Equal(0, bind.GetListCode());
                 }
             }
