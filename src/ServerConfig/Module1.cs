@@ -54,7 +54,7 @@ namespace ServerConfig
         /// <summary>
         /// Frees the config object when bit 0 of flags is set.
         /// </summary>
-        internal static void fa(CServerConfigManage* manage, int flags)
+        internal static void DeleteManage(CServerConfigManage* manage, int flags)
         {
             if ((flags & 1) != 0)
             {
@@ -65,7 +65,7 @@ namespace ServerConfig
         /// <summary>
         /// Writes the config's bytes to the file. Returns 0, or 1 when the file cannot be written.
         /// </summary>
-        internal static int fi(CServerConfigManage* manage, sbyte* fileName)
+        internal static int SaveToFile(CServerConfigManage* manage, sbyte* fileName)
         {
             byte[] data = new byte[sizeof(CServerConfigManage)];
             Marshal.Copy((IntPtr) manage, data, 0, data.Length);
@@ -94,122 +94,122 @@ namespace ServerConfig
             }
         }
 
-        internal static void fj(CServerConfigManage* manage, sbyte* t)
+        internal static void SetMac1(CServerConfigManage* manage, sbyte* t)
         {
             strncpy(manage->mac1, t, 32);
         }
 
-        internal static void fk(CServerConfigManage* manage, sbyte* t)
+        internal static void SetMac2(CServerConfigManage* manage, sbyte* t)
         {
             strncpy(manage->mac2, t, 32);
         }
 
-        internal static void fl(CServerConfigManage* manage, sbyte* t)
+        internal static void SetSerialNumber(CServerConfigManage* manage, sbyte* t)
         {
             strncpy(manage->SerialNumber, t, 32);
         }
 
-        internal static void fm(CServerConfigManage* manage, sbyte* t)
+        internal static void SetAllocateNumber(CServerConfigManage* manage, sbyte* t)
         {
             strncpy(manage->AllocateNumber, t, 32);
         }
 
-        internal static void fn(CServerConfigManage* manage, sbyte* t)
+        internal static void SetCode(CServerConfigManage* manage, sbyte* t)
         {
             strncpy(manage->Code, t, 32);
         }
 
-        internal static void fo(CServerConfigManage* manage, sbyte* t)
+        internal static void SetCenter(CServerConfigManage* manage, sbyte* t)
         {
             strncpy(manage->Center, t, 32);
         }
 
-        internal static void fp(CServerConfigManage* manage, bool value)
+        internal static void SetIsValid(CServerConfigManage* manage, bool value)
         {
             manage->IsValid = value;
         }
 
-        internal static void fq(CServerConfigManage* manage, bool value)
+        internal static void SetWRWactive(CServerConfigManage* manage, bool value)
         {
             manage->WRWactive = value;
         }
 
-        internal static void fr(CServerConfigManage* manage, int value)
+        internal static void SetUserID(CServerConfigManage* manage, int value)
         {
             manage->UserID = value;
         }
 
-        internal static void fs(CServerConfigManage* manage, int value)
+        internal static void SetLastUpdate(CServerConfigManage* manage, int value)
         {
             manage->LastUpdate = value;
         }
 
-        internal static void ft(CServerConfigManage* manage, int value)
+        internal static void SetRegInfoChange(CServerConfigManage* manage, int value)
         {
             manage->RegInfoChange = value;
         }
 
-        internal static void fu(CServerConfigManage* manage, sbyte value)
+        internal static void SetHadRegisted(CServerConfigManage* manage, sbyte value)
         {
             manage->HadRegisted = value;
         }
 
-        internal static void fv(CServerConfigManage* manage, int value)
+        internal static void SetLicense(CServerConfigManage* manage, int value)
         {
             manage->License = value;
         }
 
-        internal static void fw(CServerConfigManage* manage, int value)
+        internal static void SetRecorded(CServerConfigManage* manage, int value)
         {
             manage->Recorded = value;
         }
 
-        internal static void fx(CServerConfigManage* manage, int value)
+        internal static void SetLogoutTime(CServerConfigManage* manage, int value)
         {
             manage->LogoutTime = value;
         }
 
-        internal static void fy(CServerConfigManage* manage, int value)
+        internal static void SetLogDays(CServerConfigManage* manage, int value)
         {
             manage->LogDays = value;
         }
 
-        internal static void fz(CServerConfigManage* manage, sbyte value)
+        internal static void SetStartUpdHour(CServerConfigManage* manage, sbyte value)
         {
             manage->StartUpdHour = value;
         }
 
-        internal static void ga(CServerConfigManage* manage, sbyte value)
+        internal static void SetStartUpdMin(CServerConfigManage* manage, sbyte value)
         {
             manage->StartUpdMin = value;
         }
 
-        internal static void gb(CServerConfigManage* manage, sbyte value)
+        internal static void SetEndUpdHour(CServerConfigManage* manage, sbyte value)
         {
             manage->EndUpdHour = value;
         }
 
-        internal static void gc(CServerConfigManage* manage, sbyte value)
+        internal static void SetEndUpdMin(CServerConfigManage* manage, sbyte value)
         {
             manage->EndUpdMin = value;
         }
 
-        internal static void gd(CServerConfigManage* manage, int value)
+        internal static void SetModules(CServerConfigManage* manage, int value)
         {
             manage->Modules = value;
         }
 
-        internal static void ge(CServerConfigManage* manage, int value)
+        internal static void SetFlags(CServerConfigManage* manage, int value)
         {
             manage->Flags = value;
         }
 
-        internal static void gf(CServerConfigManage* manage, int value)
+        internal static void SetID(CServerConfigManage* manage, int value)
         {
             manage->ID = value;
         }
 
-        internal static void gg(CServerConfigManage* manage, int value)
+        internal static void SetListCode(CServerConfigManage* manage, int value)
         {
             manage->ListCode = value;
         }
