@@ -23,8 +23,8 @@ namespace ServerConfig
         private unsafe void Clear()
         {
             // Sizes here must equal the struct sizes; a larger value overruns the buffers.
-            Module1.memset(head, 0, 32);
-            Module1.memset(body, 0, 52);
+            Module1.memset(head, 0, sizeof(_UPDATEFILEHEAD));
+            Module1.memset(body, 0, sizeof(_UPDATECONFIG));
         }
 
         private unsafe void ReleaseBuffers()
@@ -35,7 +35,6 @@ namespace ServerConfig
 
         public unsafe int LoadFromFile(string fileName)
         {
-            int result;
             IntPtr ptr = Marshal.StringToHGlobalAnsi(fileName);
             sbyte* pointer2 = (sbyte*) ptr.ToPointer();
             // The ANSI copy of the path is freed right after the call, so the native side must not
@@ -49,52 +48,51 @@ namespace ServerConfig
             {
                 this.Clear();
             }
-            result = num;
-            return result;
+            return num;
         }
 
         public unsafe int GetProductID()
         {
             // Offset 5 is unaligned; the int is read from head bytes 5 to 8.
-            return *((int*) (((nint) this.head) + 5));
+            return this.head->ProductID;
         }
 
         public unsafe int GetMaxVersion()
         {
             // Bytes 9 and 10, widened to int; the minimum version follows at 11.
-            return *((ushort*) (((nint) this.head) + 9));
+            return this.head->MaxVersion;
         }
 
         public unsafe int GetMinVersion()
         {
-            return *((ushort*) (((nint) this.head) + 11));
+            return this.head->MinVersion;
         }
 
         public unsafe string GetSerialNumber()
         {
             // Reads an ANSI string from body offset 4 up to its first zero byte.
-            return Marshal.PtrToStringAnsi((IntPtr) (((nint) this.body) + 4));
+            return Marshal.PtrToStringAnsi((IntPtr) this.body->SerialNumber);
         }
 
         public unsafe string GetAllocateNumber()
         {
-            // Offset 0x1b is 27; the string runs until a zero byte inside the body.
-            return Marshal.PtrToStringAnsi((IntPtr) (((nint) this.body) + 0x1b));
+            // Starts at body offset 27; the string runs until a zero byte inside the body.
+            return Marshal.PtrToStringAnsi((IntPtr) this.body->AllocateNumber);
         }
 
         public unsafe int GetLicense()
         {
-            return *((int*) (((nint) this.body) + 40));
+            return this.body->License;
         }
 
         public unsafe int GetModules()
         {
-            return *((int*) (((nint) this.body) + 0x2c));
+            return this.body->Modules;
         }
 
         public unsafe int GetListCode()
         {
-            return *((int*) (((nint) this.body) + 0x30));
+            return this.body->ListCode;
         }
 
         /// <summary>
