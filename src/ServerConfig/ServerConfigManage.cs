@@ -87,8 +87,8 @@ namespace ServerConfig
 
         public unsafe void SaveToFile(string FullFileName)
         {
-            // The file name copy is freed after SaveToFile returns; success or failure of the save is not
-            // reported.
+            // The file name copy is freed after Module1.SaveToFile returns; success or failure of the
+            // save is not reported.
             IntPtr ptr = Marshal.StringToHGlobalAnsi(FullFileName);
             sbyte* t = (sbyte*) ptr.ToPointer();
             Module1.SaveToFile(this._manage, t);
